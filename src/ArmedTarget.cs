@@ -194,6 +194,11 @@ public class ArmedTarget : MonoBehaviour
                 infight = true;
             }
 
+            if (col.tag == "CharPresent")
+            {
+                PlayerInRange = true;
+            }
+
             // The melee flag is static and is cleared by the first character it hits, so one swing
             // hurts at most one character.
             if (col.tag == "strikeWeapon" && animplaying)
@@ -256,6 +261,7 @@ public class ArmedTarget : MonoBehaviour
 
             // This clears violence for every armed character, not just this one.
             voilence = false;
+            PlayerInRange = false;
         }
     }
 

@@ -79,8 +79,8 @@ public class BulletHittingAI : MonoBehaviour
     public void AIdeathfunction()
     {
         GameManager.incombat = false;
-        // Sets the static violence flag on PoliceBehaviour.
-        PoliceBehaviour.voilence = true;
+        // Sets the static violence flag on ArmedTarget.
+        ArmedTarget.voilence = true;
         idle = false;
         anim.SetBool("die", true);
         // Movement stays off until reappear turns it back on.

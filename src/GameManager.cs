@@ -111,9 +111,7 @@ public class GameManager : MonoBehaviour {
     public void punch()
     {
         BulletHittingAI.animplaying = true;
-        PoliceBehaviour.animplaying = true;
-        EnemyWithGun.animplaying = true;
-        killtask.animplaying = true;
+        ArmedTarget.animplaying = true;
         anim.SetBool("punch", true);
         Source.PlayOneShot(swooshSound);
         Invoke("aimoff", 0.5f);
@@ -122,9 +120,7 @@ public class GameManager : MonoBehaviour {
     public void stabbing()
     {
         BulletHittingAI.animplaying = true;
-        PoliceBehaviour.animplaying = true;
-        EnemyWithGun.animplaying = true;
-        killtask.animplaying = true;
+        ArmedTarget.animplaying = true;
         anim.SetBool("knifeStab", true);
         Source.PlayOneShot(swooshSound);
 
@@ -133,9 +129,7 @@ public class GameManager : MonoBehaviour {
     public void batHiting()
     {
         BulletHittingAI.animplaying = true;
-        PoliceBehaviour.animplaying = true;
-        EnemyWithGun.animplaying = true;
-        killtask.animplaying = true;
+        ArmedTarget.animplaying = true;
         anim.SetBool("batHit", true);
         Source.PlayOneShot(swooshSound);
 
@@ -150,9 +144,7 @@ public class GameManager : MonoBehaviour {
     void aimoff()
     {
         BulletHittingAI.animplaying = false;
-        PoliceBehaviour.animplaying = false;
-        EnemyWithGun.animplaying = false;
-        killtask.animplaying = false;
+        ArmedTarget.animplaying = false;
         anim.SetBool("Aim", false);
         anim.SetBool("punch", false);
         anim.SetBool("knifeStab", false);

@@ -95,7 +95,8 @@ public class MainGameManager : MonoBehaviour {
     {
         AdsCaller.showInterstitial = true;
         Source.Play();
-        // Invoke runs on scaled time, so this delay does not elapse while Time.timeScale is 0.
+        // Invoke runs on scaled time, so time runs again for the delay to elapse.
+        Time.timeScale = 1;
         Invoke("quitdelay", 2f);
     }
 

@@ -18,7 +18,7 @@ public class touchTask : MonoBehaviour {
 			TasksManager.taskAccomplished = true;
 			// Reaching this task while NextTask is 14 also shows the weapon.
 			if(PlayerPrefs.GetInt("NextTask")== 14) //Show Mig Weapon
-			{PoliceBehaviour.weaponexposed = true;}
+			{ArmedTarget.weaponexposed = true;}
 			gameObject.SetActive (false);
 		}
 	}
