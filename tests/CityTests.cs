@@ -113,7 +113,7 @@ public class CityTests : Game
     public void HeartRestoresHealthAndComesBackAfterTwentySeconds()
     {
         Get<Slider>("HealthSlider").value = 40;
-        Run("enter Player Heart", "enter Player Heart");
+        Run("enter Player Heart");
         Assert.Equal(100, Health);
         Assert.False(Find("Heart").activeSelf);
         Run("wait 19.9");
