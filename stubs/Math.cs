@@ -2,7 +2,6 @@
 // raycast against colliders taken as spheres of their radius around their object.
 using System;
 using System.Globalization;
-using System.Linq;
 
 namespace UnityEngine
 {
@@ -115,7 +114,7 @@ namespace UnityEngine
         {
             var hit = new RaycastHit();
             float nearest = maxDistance;
-            foreach (var c in Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Collider>()))
+            foreach (var c in Engine.Active<Collider>())
             {
                 var offset = ray.origin - c.transform.position;
                 float b = Vector3.Dot(offset, ray.direction), inside = Vector3.Dot(offset, offset) - c.radius * c.radius;

@@ -317,7 +317,7 @@ namespace UnityEngine
             Time.time = (float)(clock += Time.deltaTime);
             Each("Start", true);
             Each("FixedUpdate", false);
-            foreach (var body in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Rigidbody>()).ToList())
+            foreach (var body in Active<Rigidbody>().ToList())
                 body.transform.position += body.velocity * Time.deltaTime;
             Each("Update", false);
 
@@ -343,6 +343,9 @@ namespace UnityEngine
             }
             SceneManagement.SceneManager.EndOfFrame();
         }
+
+        // The components of that type on the active objects of the scene.
+        internal static IEnumerable<T> Active<T>() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>());
 
         static bool Due(float at) => at <= Time.time + 0.001f;
 
