@@ -82,7 +82,15 @@ public class ArmedTarget : MonoBehaviour
     {
         if (infight)
         {
-            gameObject.transform.LookAt(player.transform);
+            // The player may not exist yet at Start, so the lookup is retried while fighting.
+            if (player != null)
+            {
+                gameObject.transform.LookAt(player.transform);
+            }
+            else
+            {
+                player = GameObject.FindGameObjectWithTag("Player");
+            }
         }
 
         else

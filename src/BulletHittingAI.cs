@@ -177,7 +177,7 @@ public class BulletHittingAI : MonoBehaviour
     {
         if (col.tag == "Player")
         {
-            GameManager.incombat = true;
+            GameManager.incombat = false;
 
             Invoke("backtonormal", 0.5f);
 

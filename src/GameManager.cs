@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,7 +13,7 @@ public class GameManager : MonoBehaviour {
     public static bool incombat;
     public static ArmouryInterface armoury;
     GameObject carFaced;
-    GameObject heart;
+    Queue<GameObject> hearts = new Queue<GameObject>();
     AudioSource Source;
     AudioClip swooshSound;
     AudioClip hurtsound;
@@ -62,12 +63,12 @@ public class GameManager : MonoBehaviour {
         }
 
 
-        // Sets health to 100 and hides the pickup for 20 s; heart keeps only the latest one taken.
+        // Sets health to 100 and hides the pickup for 20 s; the hearts taken come back in turn.
         if(col.tag == "HeartBeat")
         {
             PlayerMang.GetComponent<playermanager>().healthSlider.value = 100;
-            heart = col.gameObject;
-            heart.SetActive(false);
+            hearts.Enqueue(col.gameObject);
+            col.gameObject.SetActive(false);
             Invoke("reappearHeart", 20f);
         }
         // Cars hurt only above speed 10, and they play the hurt animation without lowering health.
@@ -92,7 +93,7 @@ public class GameManager : MonoBehaviour {
 
     void reappearHeart()
     {
-        heart.SetActive(true);
+        hearts.Dequeue().SetActive(true);
     }
 
 

@@ -42,6 +42,10 @@ public class ObjectivesManager : MonoBehaviour {
         // NextTask indexes dialogues, so the array needs an entry for every task value.
         objectiveprompt = PlayerPrefs.GetInt("NextTask");
         DialoguePanel.SetActive(true);
+        // A new showing types the text from its start and drops the earlier typing and clearing.
+        StopAllCoroutines();
+        CancelInvoke();
+        characterindex = 0;
         StartCoroutine(DisplayTimer());
     }
 
@@ -51,11 +55,12 @@ public class ObjectivesManager : MonoBehaviour {
         while (writeDialogue)
         {
             yield return new WaitForSeconds(speed);
-            // Substring accepts lengths up to Length; past that the full text stays until stopit
-            // clears it 10 s later.
+            // Substring accepts lengths up to Length; past that the typing ends and the full text
+            // stays until stopit clears it 10 s later.
             if (characterindex > dialogues[objectiveprompt].Length)
             {
                 Invoke("stopit", 10f);
+                yield break;
             }
             else
             {

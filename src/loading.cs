@@ -34,15 +34,15 @@ public class loading : MonoBehaviour {
 	IEnumerator LoadLevelwithRealProgress()
 	{
 		// Both branches do the same step; the bar keeps advancing whether or not the scene has
-		// finished loading, and stops once pcentIncrement reaches 100.
-		if(!ao.isDone && pcentIncrement!=100)
+		// finished loading, and stops once pcentIncrement passes 100.
+		if(!ao.isDone && pcentIncrement<=100)
 		{
 			//Log Real progress
 			loadingbar.GetComponent<Image>().fillAmount += fillIncrement;
 			loadingIndicator.GetComponent<Text>().text = string.Empty + pcentIncrement + "%";
 			pcentIncrement+=1;
 		}
-		else if(ao.isDone && pcentIncrement!=100)
+		else if(ao.isDone && pcentIncrement<=100)
 		{
 			//Log Fake progress
 			loadingbar.GetComponent<Image>().fillAmount += fillIncrement;

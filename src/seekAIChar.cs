@@ -44,10 +44,10 @@ public class seekAIChar : MonoBehaviour {
 		//To iterate waypoints in either direction
 		if (reverse) {
 			// Starting in reverse moves one waypoint back; stepping below 0 bounces to index 1
-			// going forward.
+			// going forward, or stays at 0 with a single waypoint.
 			targetwaypoint--;
 			if (targetwaypoint < 0) {
-				targetwaypoint = 1;
+				targetwaypoint = waypoints.Length > 1 ? 1 : 0;
 				reverse = false;
 			}
 		}
@@ -88,7 +88,7 @@ public class seekAIChar : MonoBehaviour {
 			if (reverse) {
 				targetwaypoint--;
 				if (targetwaypoint < 0) {
-					targetwaypoint = 1;
+					targetwaypoint = waypoints.Length > 1 ? 1 : 0;
 					reverse = false;
 				}
 			}
@@ -122,7 +122,7 @@ public class seekAIChar : MonoBehaviour {
 				if (reverse == true) {
 					targetwaypoint--;
 					if (targetwaypoint < 0) {
-						targetwaypoint = 1;
+						targetwaypoint = waypoints.Length > 1 ? 1 : 0;
 						reverse = false;
 					}
 				}

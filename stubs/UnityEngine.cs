@@ -133,6 +133,8 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) => Engine.coroutines.RemoveAll(c => c.routine == routine);
 
+        public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
+
         public static void print(object message) => Console.WriteLine(message);
     }
 

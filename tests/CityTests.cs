@@ -79,7 +79,7 @@ public class CityTests : Game
         Run("wait 10.2");
         Assert.Equal("", text.text);
         Assert.False(Find("DialoguePanel").activeSelf);
-        Run("wait 10.2", "enter Objectives Player", "wait 0.3");
+        Run("enter Objectives Player", "wait 0.3");
         Assert.True(Find("DialoguePanel").activeSelf);
         Assert.StartsWith("T", text.text);
     }
@@ -220,6 +220,13 @@ public class CityTests : Game
         Run("enter TaskPoint Player", "enter Police CharPresent", "wait 3.2");
         Assert.Equal(70, Health);
         Assert.NotNull(Find("BulletHole(Clone)"));
+        // A player who comes after the police started is still faced.
+        Start(1);
+        Find("Player").SetActive(false);
+        Run("wait 0.02");
+        Find("Player").SetActive(true);
+        Assert.DoesNotContain("Exception", Run("enter Police PlayerVision", "wait 0.04"));
+        Assert.True(Vector3.Distance(new Vector3(0, 0, -1), Find("Police").transform.forward) < 0.001f);
     }
 
     [Fact]
@@ -243,6 +250,11 @@ public class CityTests : Game
             Run("wait 0.02");
         Assert.Equal(1, walker.targetwaypoint);
         Assert.True(Vector3.Distance(Find("WP1").transform.position, Find("Civilian").transform.position) <= 4);
+        // A walker with a single waypoint stays on it once it is reached.
+        walker.waypoints = new[] { Find("WP1").transform };
+        walker.targetwaypoint = 0;
+        Assert.DoesNotContain("Exception", Run("wait 0.1"));
+        Assert.Equal(0, walker.targetwaypoint);
     }
 
     [Fact]
