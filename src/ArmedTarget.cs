@@ -294,7 +294,7 @@ public class ArmedTarget : MonoBehaviour
     public void Policefire()
     {
         clone = Instantiate(bullet, BulletSpawner.transform.position, BulletSpawner.transform.rotation) as GameObject;
-        GameObject muzzleCloneone = Instantiate(muzzleflash, BulletSpawner.transform.position, BulletSpawner.transform.rotation) as GameObject;
+        Instantiate(muzzleflash, BulletSpawner.transform.position, BulletSpawner.transform.rotation);
 
 
         // Bullets travel along the spawner's local X axis, the same axis the ray below uses.

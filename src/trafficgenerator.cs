@@ -31,7 +31,7 @@ public class trafficgenerator : MonoBehaviour {
 		// are used; both arrays need at least that many entries.
 		index = Random.Range (0, 2);
 		index2 = Random.Range (0, 16);
-		GameObject temp = (GameObject)Instantiate (traffics [index], viewpoint [index2].position, Quaternion.identity);
+		Instantiate (traffics [index], viewpoint [index2].position, Quaternion.identity);
 	}
 
 }
