@@ -25,7 +25,7 @@ public class BulletHittingAI : MonoBehaviour
     private AudioSource Source;
     AudioClip death;
     AudioClip Hurt;
-    Vector3 plusPos = new Vector3(0, 1, 0);
+    Vector3 plusPos = Vector3.up;
 
     void Start()
 

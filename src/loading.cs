@@ -67,13 +67,13 @@ public class loading : MonoBehaviour {
 		PlayerPrefs.SetInt ("Water", 10);
 		PlayerPrefs.SetInt ("M4Bought", 1);
 		// After DeleteAll the read returns its default 0, so the stored value is 30.
-		PlayerPrefs.SetInt ("M4Bullets", 0 + PlayerPrefs.GetInt ("M4Bullets", 0) + 30);
+		PlayerPrefs.SetInt ("M4Bullets", PlayerPrefs.GetInt ("M4Bullets", 0) + 30);
 		PlayerPrefs.SetInt ("Ak47Bought", 1);
-		PlayerPrefs.SetInt ("Ak47Bullets", 0 + PlayerPrefs.GetInt ("Ak47Bullets", 0) + 30);
+		PlayerPrefs.SetInt ("Ak47Bullets", PlayerPrefs.GetInt ("Ak47Bullets", 0) + 30);
 		PlayerPrefs.SetInt ("PistolBought", 1);
-		PlayerPrefs.SetInt ("PistolBullets", 0 + PlayerPrefs.GetInt ("PistolBullets", 0) + 15);
+		PlayerPrefs.SetInt ("PistolBullets", PlayerPrefs.GetInt ("PistolBullets", 0) + 15);
 		PlayerPrefs.SetInt ("RpgBought", 1);
-		PlayerPrefs.SetInt ("RpgBullets", 0 + PlayerPrefs.GetInt ("RpgBullets", 0) + 20);
+		PlayerPrefs.SetInt ("RpgBullets", PlayerPrefs.GetInt ("RpgBullets", 0) + 20);
 	}
 
 }
