@@ -53,7 +53,7 @@ public class GameManager : MonoBehaviour {
         {
             // Cash persists in PlayerPrefs and each pickup adds 100, so 100 becomes 200.
             PlayerPrefs.SetInt("Cash", PlayerPrefs.GetInt("Cash") + 100);
-            Cashtext.GetComponent<Text>().text = "" + PlayerPrefs.GetInt("Cash");
+            Cashtext.text = "" + PlayerPrefs.GetInt("Cash");
             Source.PlayOneShot(cashsound);
             Cashtext.GetComponent<Animator>().enabled = true;
             Invoke("aimoff", 2f);

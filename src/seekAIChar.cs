@@ -163,7 +163,7 @@ public class seekAIChar : MonoBehaviour {
 	{	
 		// The now flag lets one collision act once until OnTriggerExit clears it.
 		if (now == false) {
-			if (col.GetComponent<Collider>().tag == "AICharacter" || col.GetComponent<Collider>().tag == "Police" || col.GetComponent<Collider>().tag == "Gangster") {
+			if (col.tag == "AICharacter" || col.tag == "Police" || col.tag == "Gangster") {
 				anim.SetBool ("Punch", true);
 				changeDirection = true;
 				// Speed is negated on enter and restored on exit, so the two must stay paired.
@@ -177,7 +177,7 @@ public class seekAIChar : MonoBehaviour {
 	void OnTriggerExit (Collider col)
 	{	
 		if (now == true) {
-			if (col.GetComponent<Collider>().tag == "AICharacter" || col.GetComponent<Collider>().tag == "Police" || col.GetComponent<Collider>().tag == "Gangster") {
+			if (col.tag == "AICharacter" || col.tag == "Police" || col.tag == "Gangster") {
 				now = false;
 				anim.SetBool ("Punch", false);
 				speed = -speed;
